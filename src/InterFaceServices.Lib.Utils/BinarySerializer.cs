@@ -29,7 +29,7 @@ namespace InterFaceServices.iService.Utils
             {
                 Directory.CreateDirectory(path);
             }
-            string currentPath = string.Format(@"{0}\{1}", path, fileName);
+            string currentPath = Path.Combine(path, fileName);
             using (FileStream fs = new FileStream(currentPath, FileMode.OpenOrCreate))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
