@@ -30,7 +30,7 @@ namespace InterFaceServices.iService.Utils
                 Directory.CreateDirectory(path);
             }
             string currentPath = Path.Combine(path, fileName);
-            using (FileStream fs = new FileStream(currentPath, FileMode.OpenOrCreate))
+            using (FileStream fs = new FileStream(currentPath, FileMode.Create))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Serialize(fs, obj);

@@ -87,7 +87,7 @@ namespace InterFaceServices.iService.Utils
             DataTable returnValue = new DataTable();
             for (int i = 0; i < props.Length; i++)
             {
-                returnValue.Columns.Add(props[i].Name, props[i].PropertyType);
+                returnValue.Columns.Add(props[i].Name, Nullable.GetUnderlyingType(props[i].PropertyType) ?? props[i].PropertyType);
             }
             foreach (T entity in entities)
             {

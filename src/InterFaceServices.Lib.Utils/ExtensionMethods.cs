@@ -37,7 +37,7 @@ namespace InterFaceServices.iService.Utils
         /// </summary>
         public static DataTable Wrap(this IEnumerable<DataRow> rows)
         {
-            DataTable table = rows.First().Table.Clone();
+            DataTable table = rows.Any() ? rows.First().Table.Clone() : new DataTable();
             foreach (var row in rows)
             {
                 table.Rows.Add(row.ItemArray);

@@ -42,8 +42,10 @@ namespace InterFaceServices.iService.Utils
             {
                 return Enum.Parse(conversionType, value.ToString(), true);
             }
+            else if (conversionType.IsInstanceOfType(value))
+                return value;
             else
-                return Convert.ChangeType(value.ToString(), conversionType);
+                return Convert.ChangeType(value is IConvertible ? value : value.ToString(), conversionType);
         }
     }
 }

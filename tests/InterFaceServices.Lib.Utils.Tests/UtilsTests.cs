@@ -46,8 +46,10 @@ namespace InterFaceServices.Lib.Utils.Tests
         public void BinarySerializeToFileInNewFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            BinarySerializer.SerializeToFile(new Person { Id = 1, Name = new string('x', 500) }, path, "person.bin");
             BinarySerializer.SerializeToFile(new Person { Id = 2 }, path, "person.bin");
             Assert.Equal(2, BinarySerializer.DeserializeFromFile<Person>(Path.Combine(path, "person.bin")).Id);
+            Assert.Equal(Convert.FromBase64String(BinarySerializer.Serialize(new Person { Id = 2 })), File.ReadAllBytes(Path.Combine(path, "person.bin")));
             Directory.Delete(path, true);
         }
 
@@ -136,6 +138,10 @@ namespace InterFaceServices.Lib.Utils.Tests
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal("a", table.Rows[0]["Name"]);
             Assert.Equal(4m, table.Rows[1]["Score"]);
+
+            DataTable nullable = new[] { new { Age = (int?)null }, new { Age = (int?)5 } }.ToList().ToDataTable();
+            Assert.Equal(typeof(int), nullable.Columns["Age"].DataType);
+            Assert.Equal(new object[] { DBNull.Value, 5 }, nullable.Rows.Cast<DataRow>().Select(r => r["Age"]));
         }
 
         [Fact]
@@ -160,6 +166,7 @@ namespace InterFaceServices.Lib.Utils.Tests
             DataTable wrapped = table.Select("Id > 1").Wrap();
             Assert.Equal(2, wrapped.Columns.Count);
             Assert.Equal("b", wrapped.Rows.Cast<DataRow>().Single()["Name"]);
+            Assert.Equal(0, table.Select("Id > 2").Wrap().Rows.Count);
 
             object value = null;
             Assert.True(table.Rows[1].GetValue("Name", ref value));
@@ -198,6 +205,9 @@ namespace InterFaceServices.Lib.Utils.Tests
             Assert.Null(TypeManager.ChangeType(null, typeof(int)));
             Assert.Null(TypeManager.ChangeType(DBNull.Value, typeof(int)));
             Assert.Equal(5, TypeManager.ChangeType("5", typeof(int?)));
+            Guid guid = Guid.NewGuid();
+            Assert.Equal(guid, TypeManager.ChangeType(guid, typeof(Guid)));
+            Assert.Equal(true, TypeManager.ChangeType(1, typeof(bool)));
             Assert.Equal(DayOfWeek.Monday, TypeManager.ChangeType("monday", typeof(DayOfWeek)));
             Assert.Equal(2, ((Image)TypeManager.ChangeType(png, typeof(Image))).Width);
             Assert.Null(TypeManager.ChangeType(new byte[] { 1, 2, 3 }, typeof(Image)));
