@@ -57,7 +57,7 @@ namespace InterFaceServices.iService.Utils
         public static TResult DeserializeFromFile<TResult>(string path)
             where TResult : class
         {
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
                 return formatter.Deserialize(fs) as TResult;

@@ -46,10 +46,14 @@ namespace InterFaceServices.Lib.Utils.Tests
         public void BinarySerializeToFileInNewFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(path, "person.bin");
             BinarySerializer.SerializeToFile(new Person { Id = 1, Name = new string('x', 500) }, path, "person.bin");
             BinarySerializer.SerializeToFile(new Person { Id = 2 }, path, "person.bin");
-            Assert.Equal(2, BinarySerializer.DeserializeFromFile<Person>(Path.Combine(path, "person.bin")).Id);
-            Assert.Equal(Convert.FromBase64String(BinarySerializer.Serialize(new Person { Id = 2 })), File.ReadAllBytes(Path.Combine(path, "person.bin")));
+            Assert.Equal(Convert.FromBase64String(BinarySerializer.Serialize(new Person { Id = 2 })), File.ReadAllBytes(file));
+            using (File.OpenRead(file))
+            {
+                Assert.Equal(2, BinarySerializer.DeserializeFromFile<Person>(file).Id);
+            }
             Directory.Delete(path, true);
         }
 
