@@ -23,11 +23,10 @@ namespace InterFaceServices.iService.Utils
             try
             {
                 byte[] key = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
-                byte[] iv = IV;
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
-                CryptoStream cStream = new CryptoStream(mStream, des.CreateEncryptor(key, iv), CryptoStreamMode.Write);
+                CryptoStream cStream = new CryptoStream(mStream, des.CreateEncryptor(key, IV), CryptoStreamMode.Write);
                 cStream.Write(inputByteArray, 0, inputByteArray.Length);
                 cStream.FlushFinalBlock();
                 return Convert.ToBase64String(mStream.ToArray());
@@ -47,11 +46,10 @@ namespace InterFaceServices.iService.Utils
             try
             {
                 byte[] key = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
-                byte[] iv = IV;
                 byte[] inputByteArray = Convert.FromBase64String(decryptString);
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
-                CryptoStream cStream = new CryptoStream(mStream, des.CreateDecryptor(key, iv), CryptoStreamMode.Write);
+                CryptoStream cStream = new CryptoStream(mStream, des.CreateDecryptor(key, IV), CryptoStreamMode.Write);
                 cStream.Write(inputByteArray, 0, inputByteArray.Length);
                 cStream.FlushFinalBlock();
                 return Encoding.UTF8.GetString(mStream.ToArray());

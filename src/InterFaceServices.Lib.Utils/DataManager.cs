@@ -91,15 +91,14 @@ namespace InterFaceServices.iService.Utils
             }
             foreach (T entity in entities)
             {
-                object tempEntity = entity;
-                if (tempEntity.GetType() != entityType)
+                if (entity.GetType() != entityType)
                 {
                     throw new Exception("要转换的集合元素类型不一致");
                 }
                 object[] propertyValues = new object[props.Length];
                 for (int i = 0; i < props.Length; i++)
                 {
-                    propertyValues[i] = props[i].GetValue(tempEntity, null);
+                    propertyValues[i] = props[i].GetValue(entity, null);
                 }
                 returnValue.Rows.Add(propertyValues);
             }

@@ -18,7 +18,6 @@ namespace InterFaceServices.Lib.Utils
             {
                 using (StringWriter sw = new StringWriter())
                 {
-                    var xmlType = obj.GetType();
                     XmlSerializer xmlserializer = new XmlSerializer(obj.GetType());
                     xmlserializer.Serialize(sw, obj);
                     sw.Close();

@@ -29,7 +29,6 @@ namespace InterFaceServices.iService.Utils
             where T : class
         {
             T returnValue = null;
-            returnValue = null;
             XmlSerializer serializer = new XmlSerializer(typeof(T));
             using (StringReader reader = new StringReader(xml))
             using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
