@@ -57,15 +57,7 @@ namespace InterFaceServices.iService.Utils
                 {
                     if (!table.Columns.Contains(prop.Name))
                         continue;
-                    object value;
-                    if (prop.PropertyType == typeof(string))
-                    {
-                        value = TypeManager.ChangeType(row[prop.Name], prop.PropertyType);
-                    }
-                    else
-                    {
-                        value = TypeManager.ChangeType(row[prop.Name], prop.PropertyType);
-                    }
+                    object value = TypeManager.ChangeType(row[prop.Name], prop.PropertyType);
                     prop.SetValue(entity, value, null);
                 }
                 returnValue.Add(entity);
