@@ -14,7 +14,7 @@ namespace InterFaceServices.iService.Utils
         }
 
         private static ILog _Logger;       //定义日志
-        private const string sEnt = "\r\n";
+        private const string NewLine = "\r\n";
 
         static LoggerManager()
         {
@@ -34,7 +34,7 @@ namespace InterFaceServices.iService.Utils
 
         public static void Warn(string seq, string msg)
         {
-            Warn(seq + sEnt + msg);
+            Warn(seq + NewLine + msg);
         }
 
         public static void Debug(string msg)
@@ -44,7 +44,7 @@ namespace InterFaceServices.iService.Utils
 
         public static void Debug(string seq, string msg)
         {
-            Debug(seq + sEnt + msg);
+            Debug(seq + NewLine + msg);
         }
 
         public static void Error(string msg)
@@ -54,7 +54,7 @@ namespace InterFaceServices.iService.Utils
 
         public static void Error(string seq, string msg)
         {
-            Error(seq + sEnt + msg);
+            Error(seq + NewLine + msg);
         }
 
         public static void Info(string msg)
@@ -64,7 +64,7 @@ namespace InterFaceServices.iService.Utils
 
         public static void Info(string seq, string msg)
         {
-            Info(seq + sEnt + msg);
+            Info(seq + NewLine + msg);
         }
     }
 }
