@@ -15,7 +15,7 @@ namespace InterFaceServices.iService.Utils
         public static string ToXml(this DataTable source)
         {
             if (string.IsNullOrEmpty(source.TableName)) source.TableName = "DataTable";
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            StringBuilder sb = new StringBuilder();
             System.IO.StringWriter sw = new System.IO.StringWriter(sb);
             source.WriteXml(sw);
             return sb.ToString();

@@ -20,10 +20,10 @@ namespace InterFaceServices.iService.Utils
         /// </summary>
         public static object ChangeType(object value, Type conversionType)
         {
-            if (value == null || value is System.DBNull) return null;
+            if (value == null || value is DBNull) return null;
             if (conversionType.IsGenericType && conversionType.GetGenericTypeDefinition().Equals(typeof(Nullable<>)))
             {
-                System.ComponentModel.NullableConverter nullableConverter = new System.ComponentModel.NullableConverter(conversionType);
+                NullableConverter nullableConverter = new NullableConverter(conversionType);
                 conversionType = nullableConverter.UnderlyingType;
             }
             if (conversionType.Name.ToUpper() == "IMAGE")
