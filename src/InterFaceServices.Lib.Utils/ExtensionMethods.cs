@@ -37,7 +37,8 @@ namespace InterFaceServices.iService.Utils
         /// </summary>
         public static DataTable Wrap(this IEnumerable<DataRow> rows)
         {
-            DataTable table = rows.Any() ? rows.First().Table.Clone() : new DataTable();
+            DataRow first = rows.FirstOrDefault();
+            DataTable table = first == null ? new DataTable() : first.Table.Clone();
             foreach (var row in rows)
             {
                 table.Rows.Add(row.ItemArray);
